@@ -1,0 +1,12 @@
+namespace Quavilor.Shared.Apps
+{
+    public enum AppPlatformEnum
+    {
+        Clickonce,
+        Vsto,
+        MauiWin,
+        MauiDroid,
+        WebWasm,
+        WebServer
+    }
+}

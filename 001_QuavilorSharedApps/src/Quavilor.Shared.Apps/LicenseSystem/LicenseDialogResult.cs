@@ -1,0 +1,10 @@
+namespace Quavilor.Shared.Apps.LicenseSystem
+{
+    public enum LicenseDialogResult
+    {
+        Ok,
+        Error,
+        MustRestart,
+        MustTerminate
+    }
+}

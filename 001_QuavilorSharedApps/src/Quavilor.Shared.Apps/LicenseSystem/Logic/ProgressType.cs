@@ -1,0 +1,9 @@
+namespace Quavilor.Shared.Apps.LicenseSystem.Logic
+{
+    public enum ProgressType
+    {
+        Download,
+        Extract,
+        ExtractFromPreinstall
+    }
+}

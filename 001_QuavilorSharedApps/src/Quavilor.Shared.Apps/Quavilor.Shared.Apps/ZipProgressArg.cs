@@ -1,0 +1,7 @@
+namespace Quavilor.Shared.Apps
+{
+    public class ZipProgressArg
+    {
+        public byte Percent { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Quavilor.ApiMgmt.Client.Helpers
+{
+    public class ProgressArgument
+    {
+        public byte Percent { get; set; }
+    }
+}
