@@ -44,7 +44,7 @@ namespace Quavilor.Shared.Apps
             
             bool mustShowLicenseStatus = false;
 
-            LicenseActivator activator = new LicenseActivator(isAutomaticMode: false);
+            LicenseActivator activator = new LicenseActivator(isLocal: false);
             if (!await activator.IsLicenseActivatedAsync())
             {
                 if (activator.IsError == true)

@@ -116,6 +116,266 @@ namespace Quavilor.ApiMgmt.Client
 	    public string License { get; set; }
 	
 	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class BaseDistroRequest 
+	{
+	    [Newtonsoft.Json.JsonProperty("hardwareKey", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public string HardwareKey { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("version", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int Version { get; set; }
+	
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class UpdateConfigRequest : BaseDistroRequest
+	{
+	    [Newtonsoft.Json.JsonProperty("licenseId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseId { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("licenseChildId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseChildId { get; set; }
+	
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class CheckDistroRequest : BaseDistroRequest
+	{
+	    [Newtonsoft.Json.JsonProperty("licenseId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseId { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("licenseChildId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseChildId { get; set; }
+	
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class DownloadDistroRequest : BaseDistroRequest
+	{
+	    [Newtonsoft.Json.JsonProperty("licenseId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseId { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("licenseChildId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseChildId { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("ignoreInitialVersion", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public bool IgnoreInitialVersion { get; set; }
+	
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class BaseDistroResult 
+	{
+	    [Newtonsoft.Json.JsonProperty("currentVersion", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int CurrentVersion { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("initialVersion", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int InitialVersion { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("suspension", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public byte Suspension { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("status", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public byte Status { get; set; }
+	
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class CheckDistroResult : BaseDistroResult
+	{
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class DownloadDistroResult : BaseDistroResult
+	{
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class ActivateResult : UpdateConfigResult
+	{
+	    [Newtonsoft.Json.JsonProperty("activateTimeServer", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public System.DateTime ActivateTimeServer { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("licenseChildId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseChildId { get; set; }
+	
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class OwnerFetchRequest 
+	{
+	    [Newtonsoft.Json.JsonProperty("version", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int Version { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("type", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public byte Type { get; set; }
+	
+	    [Newtonsoft.Json.JsonProperty("licenseId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+	    public int LicenseId { get; set; }
+	
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public class OwnerFetchResult 
+	{
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NSwag", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public abstract class ClientBase 
+	{
+	    private readonly string _baseUrl;
+	    private readonly System.Net.Http.HttpClient _httpClient;
+	
+	    protected ClientBase(string baseUrl, System.Net.Http.HttpClient httpClient)
+	    {
+	        _baseUrl = baseUrl;
+	        _httpClient = httpClient;
+	    }
+	
+	    protected async System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage> SendAsync(System.Net.Http.HttpMethod method, string route, object body)
+	    {
+	        var request = new System.Net.Http.HttpRequestMessage(method, _baseUrl + route);
+	        request.Content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json");
+	        request.Headers.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+	
+	        var response = await _httpClient.SendAsync(request, System.Net.Http.HttpCompletionOption.ResponseHeadersRead).ConfigureAwait(false);
+	        if (!response.IsSuccessStatusCode)
+	        {
+	            var status = (int)response.StatusCode;
+	            var responseText = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+	            response.Dispose();
+	            throw new ApiException("The HTTP status code of the response was not expected (" + status + ").", status, responseText, null);
+	        }
+	        return response;
+	    }
+	
+	    protected async System.Threading.Tasks.Task<T> SendAsync<T>(System.Net.Http.HttpMethod method, string route, object body)
+	    {
+	        using (var response = await SendAsync(method, route, body).ConfigureAwait(false))
+	        {
+	            var responseText = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+	            try
+	            {
+	                return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(responseText);
+	            }
+	            catch (Newtonsoft.Json.JsonException exception)
+	            {
+	                throw new ApiException("Could not deserialize the response body string as " + typeof(T).FullName + ".", (int)response.StatusCode, responseText, exception);
+	            }
+	        }
+	    }
+	
+	    protected async System.Threading.Tasks.Task<FileResponse> SendForFileAsync(System.Net.Http.HttpMethod method, string route, object body)
+	    {
+	        var response = await SendAsync(method, route, body).ConfigureAwait(false);
+	        var headers = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IEnumerable<string>>(System.StringComparer.OrdinalIgnoreCase);
+	        foreach (var item in response.Headers)
+	            headers[item.Key] = item.Value;
+	        foreach (var item in response.Content.Headers)
+	            headers[item.Key] = item.Value;
+	
+	        var stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
+	        return new FileResponse(headers, stream, response);
+	    }
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NSwag", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public partial class AuthenticationClient : ClientBase
+	{
+	    public AuthenticationClient(string baseUrl, System.Net.Http.HttpClient httpClient) : base(baseUrl, httpClient) { }
+	
+	    public System.Threading.Tasks.Task<TokenResult> RequestTokenAsync(TokenRequest body)
+	    {
+	        return SendAsync<TokenResult>(System.Net.Http.HttpMethod.Post, "api/Authentication/token", body);
+	    }
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NSwag", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public partial class LicenseClient : ClientBase
+	{
+	    public LicenseClient(string baseUrl, System.Net.Http.HttpClient httpClient) : base(baseUrl, httpClient) { }
+	
+	    public System.Threading.Tasks.Task<ActivateResult> PutAsync(ActivateRequest body)
+	    {
+	        return SendAsync<ActivateResult>(System.Net.Http.HttpMethod.Put, "api/License/activate", body);
+	    }
+	
+	    public System.Threading.Tasks.Task<UpdateConfigResult> Put2Async(UpdateConfigRequest body)
+	    {
+	        return SendAsync<UpdateConfigResult>(System.Net.Http.HttpMethod.Put, "api/License/config", body);
+	    }
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NSwag", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public partial class ApplicationClient : ClientBase
+	{
+	    public ApplicationClient(string baseUrl, System.Net.Http.HttpClient httpClient) : base(baseUrl, httpClient) { }
+	
+	    public System.Threading.Tasks.Task<CheckDistroResult> CheckAsync(CheckDistroRequest body)
+	    {
+	        return SendAsync<CheckDistroResult>(System.Net.Http.HttpMethod.Post, "api/Application/check", body);
+	    }
+	
+	    public System.Threading.Tasks.Task<FileResponse> DownloadAsync(DownloadDistroRequest body)
+	    {
+	        return SendForFileAsync(System.Net.Http.HttpMethod.Post, "api/Application/download", body);
+	    }
+	
+	    public System.Threading.Tasks.Task<DownloadDistroResult> PutAsync(DownloadDistroRequest body)
+	    {
+	        return SendAsync<DownloadDistroResult>(System.Net.Http.HttpMethod.Put, "api/Application/version", body);
+	    }
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NSwag", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public partial class ApiOwnerClient : ClientBase
+	{
+	    public ApiOwnerClient(string baseUrl, System.Net.Http.HttpClient httpClient) : base(baseUrl, httpClient) { }
+	
+	    public System.Threading.Tasks.Task<OwnerFetchResult> FetchAsync(OwnerFetchRequest body)
+	    {
+	        return SendAsync<OwnerFetchResult>(System.Net.Http.HttpMethod.Post, "api/ApiOwner/fetch", body);
+	    }
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NSwag", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public partial class FileResponse : System.IDisposable
+	{
+	    private System.IDisposable _response;
+	
+	    public System.Collections.Generic.IReadOnlyDictionary<string, System.Collections.Generic.IEnumerable<string>> Headers { get; private set; }
+	
+	    public System.IO.Stream Stream { get; private set; }
+	
+	    public FileResponse(System.Collections.Generic.IReadOnlyDictionary<string, System.Collections.Generic.IEnumerable<string>> headers, System.IO.Stream stream, System.IDisposable response)
+	    {
+	        Headers = headers;
+	        Stream = stream;
+	        _response = response;
+	    }
+	
+	    public void Dispose()
+	    {
+	        Stream.Dispose();
+	        _response?.Dispose();
+	    }
+	}
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("NSwag", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+	public partial class ApiException : System.Exception
+	{
+	    public int StatusCode { get; private set; }
+	
+	    public string Response { get; private set; }
+	
+	    public ApiException(string message, int statusCode, string response, System.Exception innerException)
+	        : base(message + "\n\nStatus: " + statusCode + "\nResponse: \n" + response, innerException)
+	    {
+	        StatusCode = statusCode;
+	        Response = response;
+	    }
+	}
 
 }
 

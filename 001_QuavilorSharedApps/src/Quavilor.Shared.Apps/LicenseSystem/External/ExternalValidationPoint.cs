@@ -29,7 +29,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.External
             foreach (var request in _requests)
             {
                 var validator = new Logic.LicenseValidator(request);
-                await validator.SetVersionInfo();
+                await validator.SetVersionInfo(null);
             }               
         }
         private void AppendError(string error, bool perserve = true)

@@ -138,7 +138,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
                     {
                         switch (distroUpdateService.DistroDownloadMode)
                         {
-                            case DistroDownloadMode.LocalStorage:
+                            case DistroDownloadMode.ByCallingAssembly:
                                 _view.SetPrompt(true, result.Message, result.ForeColor, result.BackColor, Int32.MinValue);
                                 await shortPauseAsync();
                                 _view.SetPrompt(true, "Pobieranie aktualizacji oprogramowania...", Color.Black, Color.White, Int32.MinValue);
@@ -264,7 +264,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
             }
 
             var answer = Dialogs.YesNoMsg("Reset licencji", "Czy na pewno chcesz zresetować dane licencyjne?");
-            if (answer != DialogResult.Yes)
+            if (answer != DialogQuestionResult.Yes)
                 return;
 
             var result = false;
@@ -301,7 +301,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
         {
             if (_validationInfo != null)
             {
-                if (_validationInfo.ValidationResult != ValidatorResultEnum.OK)
+                if (_validationInfo.ValidationResult != ValidationResultEnum.Ok)
                     QuavilorBaseLogicProvider.RuntimeInfo.DistroUpdateService.Quit();
             }
             else

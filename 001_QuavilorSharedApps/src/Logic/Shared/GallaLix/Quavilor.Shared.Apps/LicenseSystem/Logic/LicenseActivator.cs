@@ -20,7 +20,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Logic
         {
             if (isLocal)
             {
-                QuavilorMgrHttpClient.QuavilorServiceSource = QuavilorMgrHttpClient.QuavilorServiceSourceEnum.Localhost;
+                QuavilorMgrHttpClient.QuavilorServiceSource = QuavilorMgrHttpClient.QuavilorServiceSourceEnum.Local;
             }
         }
 

@@ -1,0 +1,7 @@
+namespace Quavilor.Shared.Apps.LicenseSystem.Logic
+{
+    public enum MgrBadRequestEnum
+    {
+        LicenseBlocked = 1
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quavilor.Shared.Apps
+{
+    public class HypervisorCheckResult
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quavilor.Shared.Apps.Tools
+{
+    public class DistroStartup
+    {
+    }
+}

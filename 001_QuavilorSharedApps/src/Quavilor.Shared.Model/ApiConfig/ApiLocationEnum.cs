@@ -1,0 +1,9 @@
+namespace Quavilor.Shared.Model.ApiConfig
+{
+    public enum ApiLocationEnum
+    {
+        ThisComputer,
+        LocalNetwork,
+        NortezoCloud
+    }
+}
