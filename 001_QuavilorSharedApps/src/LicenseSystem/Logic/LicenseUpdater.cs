@@ -28,7 +28,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Logic
         {
             if (!GetBadRequestResponce(badRequestResponce, out var badRequestEnum))
             {
-                return False(LastException);
+                return False(LastException ?? new Exception(badRequestResponce));
             }
             return new LicenseUpdaterResult(badRequestEnum);
         }
@@ -185,7 +185,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Logic
 
                 Quavilor.Shared.Apps.Tools.Log.Perserve(ex);
 
-                return False(Error);
+                return False(ex.Message);
             }
 
             return this.True(LicenseUpdateResultEnum.LicenseUpdated, validatorResult, distroUpdateAvailible);
