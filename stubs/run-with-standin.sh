@@ -11,10 +11,10 @@ pid=
 cleanup() { [ -n "$pid" ] && kill "$pid" 2>/dev/null && wait "$pid" 2>/dev/null; rm -rf "$work"; }
 trap cleanup EXIT
 
-if ! dotnet build "$here/LicenseManagerStandIn" -c Release -o "$work/bin" -nologo -v q >"$work/build.log" 2>&1; then
+if ! dotnet build "$here/LicenseManagerStandIn" -c Release -o "$work/bin" -nologo -v q </dev/null >"$work/build.log" 2>&1; then
   cat "$work/build.log"; echo "stand-in: build failed" >&2; exit 1
 fi
-dotnet "$work/bin/LicenseManagerStandIn.dll" "$work/standin.pem" >"$work/standin.log" 2>&1 &
+dotnet "$work/bin/LicenseManagerStandIn.dll" "$work/standin.pem" </dev/null >"$work/standin.log" 2>&1 &
 pid=$!
 
 ready=
