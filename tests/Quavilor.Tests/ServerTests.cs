@@ -98,6 +98,7 @@ namespace Quavilor.Tests
             Assert.Equal("Walidacja 1/2", client.Prompts[0]);
             Assert.Equal("Odmowa dostępu (1)", client.Prompts[^1]);
             Assert.Contains("Odmowa dostępu (1)", point.Error);
+            await point.SetVersionInfo();
         }
 
         [Fact]

@@ -70,8 +70,8 @@ namespace Quavilor.Tests
 
             var web = new RuntimeInfo(AppAssembly("AccMgmt"), 1, DistroService, AppPlatformEnum.WebServer);
             var appId = Convert.ToInt16(ApplicationEnum.AccMgmt_Web);
-            web.CopyFrom(auth, string.Empty, "{\"Location\":2,\"Urls\":[{\"AppId\":" + appId + ",\"BackUrl\":\"https://api.test/\"}]}");
-            Assert.Equal("Usługi w chmurze (https://api.test/)", web.ApiLocationText);
+            web.CopyFrom(auth, string.Empty, "{\"Location\":2,\"Urls\":[{\"AppId\":" + appId + ",\"BackUrl\":\"https://localhost:5001/\"}]}");
+            Assert.Equal("Usługi w chmurze (https://localhost:5001/)", web.ApiLocationText);
 
             info.ClearLicenseData();
             Assert.Equal(string.Empty, info.GetDataToPaste());
