@@ -237,7 +237,6 @@ namespace Quavilor.ApiMgmt.Client
 	    {
 	        var request = new System.Net.Http.HttpRequestMessage(method, _baseUrl + route);
 	        request.Content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json");
-	        request.Headers.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
 	
 	        var response = await _httpClient.SendAsync(request, System.Net.Http.HttpCompletionOption.ResponseHeadersRead).ConfigureAwait(false);
 	        if (!response.IsSuccessStatusCode)
@@ -255,14 +254,7 @@ namespace Quavilor.ApiMgmt.Client
 	        using (var response = await SendAsync(method, route, body).ConfigureAwait(false))
 	        {
 	            var responseText = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-	            try
-	            {
-	                return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(responseText);
-	            }
-	            catch (Newtonsoft.Json.JsonException exception)
-	            {
-	                throw new ApiException("Could not deserialize the response body string as " + typeof(T).FullName + ".", (int)response.StatusCode, responseText, exception);
-	            }
+	            return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(responseText);
 	        }
 	    }
 	
