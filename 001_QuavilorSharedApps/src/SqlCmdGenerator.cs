@@ -82,7 +82,7 @@ namespace Quavilor.Shared.Apps.Tools
                                           bool useKeyNameInSyntax)
         {
             Type type = obj.GetType();
-            string key = type.Name;
+            string key = type.FullName + "|" + tableName + "|" + keyFieldName + "|" + useKeyNameInSyntax;
 
             SqlCmdSyntax syntax = GetCmdSyntax(key);
 

@@ -234,7 +234,14 @@ namespace Quavilor.Shared.Apps.Tools
             }
             catch
             {
-                string.IsNullOrEmpty(field.ToString());
+                if (string.IsNullOrEmpty(field.ToString()))
+                {
+                    dtx = DateTime.MinValue;
+                }
+                else
+                {
+                    throw;
+                }
             }
 
             return dtx;
@@ -254,6 +261,10 @@ namespace Quavilor.Shared.Apps.Tools
                 if (string.IsNullOrEmpty(field.ToString()))
                 {
                     dtx = def_value;
+                }
+                else
+                {
+                    throw;
                 }
             }
 
@@ -275,7 +286,7 @@ namespace Quavilor.Shared.Apps.Tools
                 return DateTime.FromOADate(doubleTryIsDbOle);
             }
 
-            return Convert.ToDateTime(doubleTryIsDbOle);
+            return Convert.ToDateTime(field);
         }
 
         public static string StringOr(object field)
@@ -296,7 +307,7 @@ namespace Quavilor.Shared.Apps.Tools
             {
                 int Start = strSource.IndexOf(strStart, 0) + strStart.Length;
                 int End = strSource.IndexOf(strEnd, Start);
-                return strSource.Substring(Start, End - Start);
+                return End < 0 ? "" : strSource.Substring(Start, End - Start);
             }
             else
             {

@@ -147,6 +147,9 @@ namespace Quavilor.Tests
             var date = new DateTime(2026, 3, 4, 5, 6, 7);
             Assert.Equal(date, TypeMappingsHelper.DateTimeOr(date.ToString()));
             Assert.Equal(date, TypeMappingsHelper.DateTimeOr(string.Empty, date));
+            Assert.Equal(DateTime.MinValue, TypeMappingsHelper.DateTimeOr(DBNull.Value));
+            Assert.Throws<FormatException>(() => TypeMappingsHelper.DateTimeOr("2026-03-04", date));
+            Assert.Equal(date, TypeMappingsHelper.DateTimePossibleOADateOr(date.ToString()));
 
             Assert.Equal("b", TypeMappingsHelper.StringBetween("a[b]c", "[", "]"));
             Assert.Equal(string.Empty, TypeMappingsHelper.StringBetween("abc", "[", "]"));
