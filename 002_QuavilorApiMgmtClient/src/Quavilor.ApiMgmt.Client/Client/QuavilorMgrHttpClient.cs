@@ -57,7 +57,15 @@ namespace Quavilor.ApiMgmt.Client
 				quavilorClient = new QuavilorMgrHttpClient(QuavilorServiceSource);
 			}
 
-			return await quavilorClient.authorizeAsync(credentials);
+			try
+			{
+				return await quavilorClient.authorizeAsync(credentials);
+			}
+			catch
+			{
+				quavilorClient.Dispose();
+				throw;
+			}
 		}
 
 		readonly string _baseUrl;
