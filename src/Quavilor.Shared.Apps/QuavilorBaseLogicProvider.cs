@@ -145,8 +145,7 @@ namespace Quavilor.Shared.Apps
         {
             var runtimeInfo = new RuntimeInfo(_callingAssembly!, RuntimeInfo.Version,
                 RuntimeInfo.DistroUpdateService, RuntimeInfo.AppPlatform);
-            var appEnum = runtimeInfo.ApplicationEnum;
-            switch (appEnum)
+            switch (runtimeInfo.ApplicationEnum)
             {
                 case ApplicationEnum.QuavilorManagerTool:
                     var requests = new List<ExternalValidationRequest>()
@@ -154,8 +153,7 @@ namespace Quavilor.Shared.Apps
                         new ExternalValidationRequest(ApplicationEnum.NortezoWebApiXlAddin),
                         new ExternalValidationRequest(ApplicationEnum.NortezoWebApi)
                     };
-                    var rv = new ExternalValidationPoint(requests, client);
-                    return rv;
+                    return new ExternalValidationPoint(requests, client);
             }
             return null;
         }

@@ -191,8 +191,7 @@ namespace Quavilor.Shared.Apps
                 return string.Empty;
             }
             LicenseDataParser parser = new LicenseDataParser();
-            string rv = parser.GetDataToPaste(CustomerNumber, LicenseNumber);
-            return rv;
+            return parser.GetDataToPaste(CustomerNumber, LicenseNumber);
         }
 
         public void ClearLicenseData()

@@ -27,9 +27,7 @@ namespace Quavilor.ApiMgmt.Client.Helpers
 
                     if (cont)
                     {
-                        var sourceByte = (byte)b;
-
-                        targetStream.WriteByte(sourceByte);
+                        targetStream.WriteByte((byte)b);
                         readCount++;
 
                         if (readCount > readLimit * progress)

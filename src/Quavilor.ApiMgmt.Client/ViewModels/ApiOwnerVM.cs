@@ -30,9 +30,7 @@ namespace Quavilor.ApiMgmt.Client.ViewModels
 						LicenseId = _credentials.LicenseId
 					};
 
-					var fetchResult = await apiClient.FetchAsync(fetchRequest);
-
-					FetchResult = fetchResult;
+					FetchResult = await apiClient.FetchAsync(fetchRequest);
 				}
 			}
 			catch (Exception ex)

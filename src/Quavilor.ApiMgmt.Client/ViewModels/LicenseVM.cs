@@ -24,8 +24,7 @@ namespace Quavilor.ApiMgmt.Client.ViewModels
                     var licenseClient = quavilorClient.LicenseClient();
                     request.LicenseId = _credentials.LicenseId;
 
-                    var activateResult = await licenseClient.PutAsync(request);
-                    ActivateResult = activateResult;
+                    ActivateResult = await licenseClient.PutAsync(request);
 				}
 			}
 			catch (Exception ex)

@@ -34,9 +34,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Logic
 
             this.ExtactPath = extractPath;
 
-            var downloadResult = this.DownloadResult;
-
-            switch (downloadResult)
+            switch (this.DownloadResult)
             {
                 case DistroDownloadResultEnum.BlockedByApi:
 

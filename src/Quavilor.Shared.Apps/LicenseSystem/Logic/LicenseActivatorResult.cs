@@ -18,9 +18,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Logic
 
             this.ActivationResult = resultEnum;
 
-            var resultOn = this.ActivationResult;
-
-            switch (resultOn)
+            switch (this.ActivationResult)
             {
                 case ActivationResultEnum.Ok:
 

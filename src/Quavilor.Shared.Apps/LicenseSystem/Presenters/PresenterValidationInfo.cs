@@ -87,7 +87,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
 
             _view.SetPrompt(true, "Sprawdzanie aktualizacji...", Color.Black, Color.White, Int32.MinValue);
 
-            var task = Task.Factory.StartNew(async () =>
+            Task.Factory.StartNew(async () =>
             {
                 var result = await _updater.UpdateLicenseAsync();
 
@@ -270,7 +270,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
             var result = false;
             var cts = new TaskCompletionSource<bool>();
 
-            var task = Task.Factory.StartNew(async () =>
+            Task.Factory.StartNew(async () =>
             {
                 try
                 {
