@@ -160,7 +160,7 @@ namespace Quavilor.Shared.Apps.Tools
                 field = DBNull.Value;
             }
 
-            int value = Convert.IsDBNull(field) ? (int)0 : Convert.ToInt32(field);
+            int value = Convert.IsDBNull(field) ? 0 : Convert.ToInt32(field);
             return value;
         }
 
@@ -172,7 +172,7 @@ namespace Quavilor.Shared.Apps.Tools
 
         public static Int64 Int64Or(object field)
         {
-            Int64 value = Convert.IsDBNull(field) ? (Int64)0 : Convert.ToInt64(field);
+            Int64 value = Convert.IsDBNull(field) ? 0 : Convert.ToInt64(field);
             return value;
         }
 
@@ -189,7 +189,7 @@ namespace Quavilor.Shared.Apps.Tools
                 field = DBNull.Value;
             }
 
-            decimal value = Convert.IsDBNull(field) ? (decimal)0 : Convert.ToDecimal(field);
+            decimal value = Convert.IsDBNull(field) ? 0 : Convert.ToDecimal(field);
             return value;
         }
 
