@@ -29,10 +29,10 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
             _allowResetLicense = allowResetLicense;
             _view = view;
             _view.AllowResetLicense = _allowResetLicense;
-            _view.ViewShown += new EventHandler<EventArgs>(_view_ViewLoaded);
-            _view.RequestReset += new EventHandler<EventArgs>(_view_RequestReset);
-            _view.RequestAction += new EventHandler<EventArgs>(_view_RequestAction);
-            _view.RequestCancel += new EventHandler<EventArgs>(_view_RequestCancel);
+            _view.ViewShown += _view_ViewShown;
+            _view.RequestReset += _view_RequestReset;
+            _view.RequestAction += _view_RequestAction;
+            _view.RequestCancel += _view_RequestCancel;
             _view.IsEnabled = true;
             setInfo(validationInfo);
         }
@@ -60,7 +60,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
             }
         }
 
-        void _view_ViewLoaded(object sender, EventArgs e)
+        void _view_ViewShown(object sender, EventArgs e)
         {
             if (_autocheckForUpdates == true)
             {
