@@ -16,7 +16,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem
 
             LicenseValidator validator = new LicenseValidator();
 
-            TaskCompletionSource<LicenseValidatorResult> cts = new TaskCompletionSource<LicenseValidatorResult>();
+            TaskCompletionSource<LicenseValidatorResult> tcs = new TaskCompletionSource<LicenseValidatorResult>();
             Task.Factory.StartNew(async () =>
             {
                 try
@@ -29,11 +29,11 @@ namespace Quavilor.Shared.Apps.LicenseSystem
                 }
                 finally
                 {
-                    cts.SetResult(validationInfo);
+                    tcs.SetResult(validationInfo);
                 }
             });
 
-            cts.Task.Wait();
+            tcs.Task.Wait();
 
             if (exToRethrow != null)
             {

@@ -268,7 +268,7 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
                 return;
 
             var result = false;
-            var cts = new TaskCompletionSource<bool>();
+            var tcs = new TaskCompletionSource<bool>();
 
             Task.Factory.StartNew(async () =>
             {
@@ -282,11 +282,11 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Presenters
                 }
                 finally
                 {
-                    cts.SetResult(result);
+                    tcs.SetResult(result);
                 }
             });
 
-            cts.Task.Wait();
+            tcs.Task.Wait();
 
             if (result == false)
             {
