@@ -256,9 +256,9 @@ namespace Quavilor.Shared.Apps
             var urls = apiLocation.Urls;
             if (urls == null) return string.Empty;
             short appId = Convert.ToInt16(hybridAppEnum);
-            var obj = urls.FirstOrDefault(i => i.AppId == appId);
-            if (obj == null) return string.Empty;
-            return obj.BackUrl;
+            var apiLocationUrl = urls.FirstOrDefault(i => i.AppId == appId);
+            if (apiLocationUrl == null) return string.Empty;
+            return apiLocationUrl.BackUrl;
         }
 
 

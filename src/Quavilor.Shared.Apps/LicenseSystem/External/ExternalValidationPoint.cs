@@ -132,25 +132,25 @@ namespace Quavilor.Shared.Apps.LicenseSystem.External
                         stepText = $"pobieranie dystrybucji";
                         var dmpResult = await dm.DownloadDistribution((p) =>
                         {
-                            var htmlProgress = string.Empty;
+                            var progressText = string.Empty;
                             switch (p.ProgressType)
                             {
                                 case Logic.ProgressType.Download:
-                                    htmlProgress = "Pobieranie ";
+                                    progressText = "Pobieranie ";
                                     break;
                                 case Logic.ProgressType.Extract:
-                                    htmlProgress = "Wyodrębnianie ";
+                                    progressText = "Wyodrębnianie ";
                                     break;
                                 case Logic.ProgressType.ExtractFromPreinstall:
-                                    htmlProgress = "Wyodrębnianie (lokalne) ";
+                                    progressText = "Wyodrębnianie (lokalne) ";
                                     break;
                                 default:
                                     throw new NotImplementedException(p.ProgressType.ToString());
                             }
-                            htmlProgress += $"{requestText(requestIndex)} ";
-                            htmlProgress += $"{p.Percent}%";
-                            stepText = htmlProgress;
-                            _client.SetPrompt(true, htmlProgress, System.Drawing.Color.Black, System.Drawing.Color.White, p.Percent);
+                            progressText += $"{requestText(requestIndex)} ";
+                            progressText += $"{p.Percent}%";
+                            stepText = progressText;
+                            _client.SetPrompt(true, progressText, System.Drawing.Color.Black, System.Drawing.Color.White, p.Percent);
                         });
                         if (!dmpResult.Result)
                         {

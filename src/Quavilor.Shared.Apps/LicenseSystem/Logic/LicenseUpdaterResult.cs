@@ -81,9 +81,9 @@ namespace Quavilor.Shared.Apps.LicenseSystem.Logic
         {
             Result = false;
             UpdateResult = LicenseUpdateResultEnum.DeniedByApi;
-            var Message = "Odmowa dostępu (" + Convert.ToByte(badRequestEnum).ToString() + ")";
+            var message = "Odmowa dostępu (" + Convert.ToByte(badRequestEnum).ToString() + ")";
 
-            SetMessage(Message, Color.Black, Color.White);
+            SetMessage(message, Color.Black, Color.White);
         }
     }
 }
